@@ -1,0 +1,9 @@
+namespace PrintingService.Abstractions
+{
+    public class EjectOperation : TextDocumentOperation
+    {
+        public EjectOperation()
+        {
+        }
+    }
+}

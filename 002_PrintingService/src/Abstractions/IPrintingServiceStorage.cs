@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+
+namespace PrintingService.Abstractions
+{
+    /// <summary>
+    /// Transaction methods report success with a bool rather than throwing; the storage is
+    /// disposable.
+    /// </summary>
+    public interface IPrintingServiceStorage : IDisposable
+    {
+        void Init();
+
+        bool BeginTrans();
+
+        bool Commit();
+
+        bool Rollback();
+
+        Settings GetSettings();
+
+        void UpdateSettings(Settings settings);
+
+        Printer GetPrinter(int printerId);
+
+        Printer GetPrinterByName(string printerName);
+
+        IEnumerable<Printer> GetPrinters();
+
+        /// <summary>
+        /// Returns the id of the added printer.
+        /// </summary>
+        int AddPrinter(Printer printer);
+
+        void UpdatePrinter(Printer printer);
+
+        IEnumerable<int> GetPrinterIds();
+
+        void DeletePrinter(string printerName);
+
+        int GetPrinterIdByName(string printerName);
+
+        void SetAsDefault(string printerName);
+
+        void AddPrinterCommandQueue(int printerId, int printerCommandId);
+
+        IEnumerable<PrinterCommandQueueItem> GetPrinterCommandQueue(int printerId);
+
+        IEnumerable<PrinterCommand> LoadCommandQueue(int printerId);
+
+        PrinterCommand GetPrinterCommand(int printerCommandId);
+
+        void AddPrinterCommand(PrinterCommand printerCommand);
+
+        void UpdatePrinterCommand(PrinterCommand printerCommand);
+
+        void DeletePrinterCommandQueue(int printerId, int commandId);
+
+        /// <summary>
+        /// Each filter that is left null is not applied.
+        /// </summary>
+        IEnumerable<PrinterCommand> GetPrinterCommands(int printerId, PrinterCommandStatus? status = null, DateTime? fromDate = null, DateTime? toDate = null);
+
+        void DeleteAllPrinterCommands(int printerId, PrinterCommandStatus status);
+
+        void DeletePrinterCommand(int printerId, int printerCommandId, PrinterCommandStatus status);
+
+        void DeletePrinterCommands(int printerId, IEnumerable<int> commandIds, PrinterCommandStatus status);
+
+        void LoadPrinterCommand(int printerCommandId, PrinterCommand command);
+
+        void PrinterCommandFinished(int printerCommandId, DateTime finished);
+
+        void PrinterCommandStarted(int printerCommandId, DateTime started);
+
+        void AddPrinterDocument(PrinterDocument printerDocument);
+
+        void UpdatePrinterDocument(PrinterDocument printerDocument);
+
+        IEnumerable<PrinterDocument> GetPrinterDocuments();
+
+        TextDocumentStatus GetTextDocumentStatus(int printerCommandId);
+
+        void UpdateTextDocumentStatus(TextDocumentStatus textDocumentState);
+    }
+}

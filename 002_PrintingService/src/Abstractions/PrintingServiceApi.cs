@@ -1,0 +1,7 @@
+namespace PrintingService.Abstractions
+{
+    public class PrintingServiceApi
+    {
+
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace PrintingService.Abstractions
+{
+    /// <summary>
+    /// Read by PrintingServiceException to fill ErrorCategory.
+    /// </summary>
+    public class PrintingServiceErrorCodeCategoryAttribute : Attribute
+    {
+        public PrintingServiceErrorCodeCategoryAttribute(PrintingServiceErrorCodeCategory category)
+        {
+            Category = category;
+        }
+
+        public PrintingServiceErrorCodeCategory Category { get; private set; }
+    }
+}

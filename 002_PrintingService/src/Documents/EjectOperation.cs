@@ -1,0 +1,11 @@
+namespace PrintingService.Documents;
+
+/// <summary>
+/// Carries no data, because the operation's type alone is the instruction.
+/// </summary>
+public class EjectOperation : TextDocumentOperation
+{
+    public EjectOperation()
+    {
+    }
+}
