@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PrintingService.Abstractions;
 using PrintingService.Documents;
 using PrintingService.Drivers;
 

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
-using PrintingService.Client.Components;
 using PrintingService.Client.Pages;
 
 namespace PrintingService.Client;

@@ -194,10 +194,10 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         return Preset switch
         {
-          EscPosGraphicsPrinterWidthPreset.Preset_80_48 => EscPosPrinterPaperWidth._80_MM,
-          EscPosGraphicsPrinterWidthPreset.Preset_80_42 => EscPosPrinterPaperWidth._80_MM,
-          EscPosGraphicsPrinterWidthPreset.Preset_57_32 => EscPosPrinterPaperWidth._57_MM,
-          EscPosGraphicsPrinterWidthPreset.Preset_57_31 => EscPosPrinterPaperWidth._57_MM,
+          EscPosGraphicsPrinterWidthPreset.Preset_80_48 => EscPosPrinterPaperWidth.PaperWidth80mm,
+          EscPosGraphicsPrinterWidthPreset.Preset_80_42 => EscPosPrinterPaperWidth.PaperWidth80mm,
+          EscPosGraphicsPrinterWidthPreset.Preset_57_32 => EscPosPrinterPaperWidth.PaperWidth57mm,
+          EscPosGraphicsPrinterWidthPreset.Preset_57_31 => EscPosPrinterPaperWidth.PaperWidth57mm,
           _ => _CustomPaperWidth,
         };
       }

@@ -1,7 +1,5 @@
 namespace PrintingService.Drivers.EscPosPrinter.Abstractions
 {
-    using PrintingService.Abstractions;
-
     /// <summary>
     /// ESC/POS printer settings.
     /// </summary>

@@ -61,7 +61,7 @@ namespace PrintingService.Abstractions
 
         /// <summary>
         /// A member without the category attribute makes attrs[0] throw, so ServerError is returned
-        /// rather than the PrintingService fallback.
+        /// as it is when the attribute carries no category.
         /// </summary>
         private static PrintingServiceErrorCodeCategory GetErrorCodeCategory(PrintingServiceErrorCode errorCode)
         {
@@ -72,7 +72,7 @@ namespace PrintingService.Abstractions
                 MemberInfo item = memInfo?.FirstOrDefault(m => m.DeclaringType == enumType);
                 var attrs = item?.GetCustomAttributes(typeof(PrintingServiceErrorCodeCategoryAttribute), false);
                 var attr = ((PrintingServiceErrorCodeCategoryAttribute)attrs[0])?.Category;
-                return attr ?? PrintingServiceErrorCodeCategory.PrintingService;
+                return attr ?? PrintingServiceErrorCodeCategory.ServerError;
             }
             catch
             {

@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
-using PrintingService.Client.Components;
 using PrintingService.Client.Services;
 
 namespace PrintingService.Client.Pages

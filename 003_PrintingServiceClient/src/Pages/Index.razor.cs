@@ -40,15 +40,15 @@ public class Index : ComponentBase
         builder.AddAttribute(3, "ChildContent", (RenderFragment)(toolbar =>
         {
             toolbar.OpenComponent<MudButton>(4);
-            toolbar.AddAttribute(5, "StartIcon", Icons.Filled.Add);
-            toolbar.AddAttribute(6, "Link", "printing/add");
+            toolbar.AddAttribute(5, "StartIcon", Icons.Material.Filled.Add);
+            toolbar.AddAttribute(6, "Href", "printing/add");
             toolbar.AddAttribute(7, "Size", Size.Small);
             toolbar.AddAttribute(8, "Variant", Variant.Outlined);
             toolbar.AddAttribute(9, "ChildContent", (RenderFragment)(text => text.AddContent(10, "Add printer")));
             toolbar.CloseComponent();
 
             toolbar.OpenComponent<MudButton>(12);
-            toolbar.AddAttribute(13, "StartIcon", Icons.Filled.Add);
+            toolbar.AddAttribute(13, "StartIcon", Icons.Material.Filled.Add);
             toolbar.AddAttribute(14, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => AutoAdd()));
             toolbar.AddAttribute(15, "Size", Size.Small);
             toolbar.AddAttribute(16, "Variant", Variant.Outlined);
@@ -56,8 +56,8 @@ public class Index : ComponentBase
             toolbar.CloseComponent();
 
             toolbar.OpenComponent<MudButton>(20);
-            toolbar.AddAttribute(21, "StartIcon", Icons.Filled.Settings);
-            toolbar.AddAttribute(22, "Link", "/settings");
+            toolbar.AddAttribute(21, "StartIcon", Icons.Material.Filled.Settings);
+            toolbar.AddAttribute(22, "Href", "/settings");
             toolbar.AddAttribute(23, "Size", Size.Small);
             toolbar.AddAttribute(24, "Variant", Variant.Outlined);
             toolbar.AddAttribute(25, "ChildContent", (RenderFragment)(text => text.AddContent(26, "Settings")));
@@ -134,14 +134,14 @@ public class Index : ComponentBase
                 cell.OpenComponent<MudIconButton>(80);
                 cell.AddAttribute(81, "Variant", Variant.Outlined);
                 cell.AddAttribute(82, "Size", Size.Small);
-                cell.AddAttribute(83, "Icon", Icons.Filled.Edit);
-                cell.AddAttribute(84, "Link", "printing/edit/" + context.Name);
+                cell.AddAttribute(83, "Icon", Icons.Material.Filled.Edit);
+                cell.AddAttribute(84, "Href", "printing/edit/" + context.Name);
                 cell.CloseComponent();
 
                 cell.OpenComponent<MudIconButton>(86);
                 cell.AddAttribute(87, "Variant", Variant.Outlined);
                 cell.AddAttribute(88, "Size", Size.Small);
-                cell.AddAttribute(89, "Icon", Icons.Filled.Delete);
+                cell.AddAttribute(89, "Icon", Icons.Material.Filled.Delete);
                 cell.AddAttribute(90, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => DeletePrinter(context.Name)));
                 cell.AddAttribute(91, "Disabled", isDeleting);
                 cell.CloseComponent();
@@ -149,25 +149,25 @@ public class Index : ComponentBase
                 cell.OpenComponent<MudIconButton>(93);
                 cell.AddAttribute(94, "Variant", Variant.Outlined);
                 cell.AddAttribute(95, "Size", Size.Small);
-                cell.AddAttribute(96, "Icon", Icons.Filled.Print);
+                cell.AddAttribute(96, "Icon", Icons.Material.Filled.Print);
                 cell.AddAttribute(97, "Disabled", isPrinting);
-                cell.AddAttribute(98, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => PrintTestDocument(context.Name, TestDocumentKind.Basic)));
+                cell.AddAttribute(98, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => PrintTestDocument(context.Name, TestDocumentKind.TestPage)));
                 cell.CloseComponent();
 
                 cell.OpenComponent<MudIconButton>(100);
                 cell.AddAttribute(101, "Variant", Variant.Outlined);
                 cell.AddAttribute(102, "Size", Size.Small);
-                cell.AddAttribute(103, "Icon", Icons.Filled.FormatListNumbered);
+                cell.AddAttribute(103, "Icon", Icons.Material.Filled.FormatListNumbered);
                 cell.AddAttribute(104, "Disabled", isPrinting);
-                cell.AddAttribute(105, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => PrintTestDocument(context.Name, TestDocumentKind.CodePages)));
+                cell.AddAttribute(105, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => PrintTestDocument(context.Name, TestDocumentKind.CpTable)));
                 cell.CloseComponent();
 
                 cell.OpenComponent<MudIconButton>(107);
                 cell.AddAttribute(108, "Variant", Variant.Outlined);
                 cell.AddAttribute(109, "Size", Size.Small);
-                cell.AddAttribute(110, "Icon", Icons.Filled.FontDownload);
+                cell.AddAttribute(110, "Icon", Icons.Material.Filled.FontDownload);
                 cell.AddAttribute(111, "Disabled", isPrinting);
-                cell.AddAttribute(112, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => PrintTestDocument(context.Name, TestDocumentKind.Fonts)));
+                cell.AddAttribute(112, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => PrintTestDocument(context.Name, TestDocumentKind.CpTest)));
                 cell.CloseComponent();
             }));
             row.CloseComponent();
@@ -345,7 +345,7 @@ public class Index : ComponentBase
 
     private string GetDefaultIcon(bool isDefaultBtn)
     {
-        return isDefaultBtn ? Icons.Filled.CheckBox : Icons.Filled.CheckBoxOutlineBlank;
+        return isDefaultBtn ? Icons.Material.Filled.CheckBox : Icons.Material.Filled.CheckBoxOutlineBlank;
     }
 
     /// <summary>
@@ -354,7 +354,7 @@ public class Index : ComponentBase
     /// </summary>
     private string GetToggleStatusIcon(string printerName)
     {
-        return printerStatusVisibleDict[printerName] ? Icons.Filled.ArrowDropUp : Icons.Filled.ArrowDropDown;
+        return printerStatusVisibleDict[printerName] ? Icons.Material.Filled.ArrowDropUp : Icons.Material.Filled.ArrowDropDown;
     }
 
     /// <summary>

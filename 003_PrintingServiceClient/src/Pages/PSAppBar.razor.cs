@@ -19,8 +19,8 @@ public class PSAppBar : ComponentBase
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(bar =>
         {
             bar.OpenComponent<MudButton>(3);
-            bar.AddAttribute(4, "StartIcon", Icons.Filled.Home);
-            bar.AddAttribute(5, "Link", "/");
+            bar.AddAttribute(4, "StartIcon", Icons.Material.Filled.Home);
+            bar.AddAttribute(5, "Href", "/");
             bar.AddAttribute(6, "Variant", Variant.Filled);
             bar.AddAttribute(7, "Color", Color.Primary);
             // Added as markup, not text, so the string is inserted without escaping.

@@ -48,7 +48,7 @@ public class PSForm : ComponentBase
                     // Save stays disabled while SubmitInProgress is true, so a second click cannot
                     // start another save before the first finishes.
                     paperBuilder.AddAttribute(15, "Disabled", SubmitInProgress);
-                    paperBuilder.AddAttribute(16, "DisableElevation", true);
+                    paperBuilder.AddAttribute(16, "DropShadow", false);
                     // Save runs OnValidSubmit straight from the click, without asking MudForm to
                     // validate first. A null callback makes the click do nothing.
                     paperBuilder.AddAttribute(17, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnValidSubmit?.Invoke()));
@@ -61,10 +61,10 @@ public class PSForm : ComponentBase
                     paperBuilder.OpenComponent<MudButton>(21);
                     paperBuilder.AddAttribute(22, "Variant", Variant.Filled);
                     paperBuilder.AddAttribute(23, "Color", Color.Secondary);
-                    paperBuilder.AddAttribute(24, "DisableElevation", true);
+                    paperBuilder.AddAttribute(24, "DropShadow", false);
                     // Cancel only goes to the root page. Edits already written into the bound
                     // model are not undone.
-                    paperBuilder.AddAttribute(25, "Link", "/");
+                    paperBuilder.AddAttribute(25, "Href", "/");
                     paperBuilder.AddAttribute(26, "Class", "mx-2");
                     paperBuilder.AddAttribute(27, "ChildContent", (RenderFragment)(buttonBuilder =>
                     {

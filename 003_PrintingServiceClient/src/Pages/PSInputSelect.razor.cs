@@ -33,6 +33,9 @@ public class PSInputSelect<T> : ComponentBase
     [Parameter]
     public bool ShowDefaultOption { get; set; } = true;
 
+    [Parameter] public bool Strict { get; set; }
+    [Parameter] public bool Required { get; set; }
+
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudSelect<T>>(0);
@@ -41,6 +44,8 @@ public class PSInputSelect<T> : ComponentBase
         builder.AddAttribute(3, "Label", Label);
         builder.AddAttribute(4, "For", For);
         builder.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<T>(this, ValueChanged));
+        builder.AddAttribute(11, "Strict", Strict);
+        builder.AddAttribute(12, "Required", Required);
         builder.AddAttribute(6, "ChildContent", (RenderFragment)(itemsBuilder =>
         {
             // The placeholder uses default(T) as its value. For enums this is the member equal to

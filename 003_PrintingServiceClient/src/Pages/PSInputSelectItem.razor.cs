@@ -11,6 +11,7 @@ namespace PrintingService.Client.Pages;
 public class PSInputSelectItem<T> : ComponentBase
 {
     [Parameter] public string? Label { get; set; }
+    [Parameter] public string? Text { get; set; }
 
     [Parameter]
     public virtual T Value { get; set; } = default!;
@@ -21,7 +22,7 @@ public class PSInputSelectItem<T> : ComponentBase
         builder.AddAttribute(1, "Value", Value);
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(labelBuilder =>
         {
-            labelBuilder.AddContent(3, Label);
+            labelBuilder.AddContent(3, Label ?? Text);
         }));
         builder.CloseComponent();
     }

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
 using PrintingService.Client.Services;
-using PrintingService.WebApi.Models;
 
 namespace PrintingService.Client.Pages;
 

@@ -10,7 +10,6 @@ using Microsoft.JSInterop;
 using MudBlazor;
 using PrintingService.Abstractions;
 using PrintingService.Client.Services;
-using GarribexEscPrinterService.Communication.Request;
 
 namespace PrintingService.Client.Pages
 {
@@ -107,7 +106,7 @@ namespace PrintingService.Client.Pages
                     content.OpenComponent<MudButton>(28);
                     content.AddAttribute(29, "Variant", Variant.Outlined);
                     content.AddAttribute(30, "Size", Size.Small);
-                    content.AddAttribute(31, "StartIcon", Icons.Filled.ClearAll);
+                    content.AddAttribute(31, "StartIcon", Icons.Material.Filled.ClearAll);
                     // With nothing fetched there is nothing to cancel, so the button stays
                     // disabled. It also stays disabled while a clear runs, which blocks a second
                     // click.
@@ -184,7 +183,7 @@ namespace PrintingService.Client.Pages
                                 cell.OpenComponent<MudIconButton>(83);
                                 cell.AddAttribute(84, "Variant", Variant.Outlined);
                                 cell.AddAttribute(85, "Size", Size.Small);
-                                cell.AddAttribute(86, "Icon", Icons.Filled.Clear);
+                                cell.AddAttribute(86, "Icon", Icons.Material.Filled.Clear);
                                 cell.AddAttribute(87, "Disabled", isDeleting || isClearInProgress);
                                 // The lambda captures this row's context, so each button cancels
                                 // its own command id.

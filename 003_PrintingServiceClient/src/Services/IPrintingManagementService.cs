@@ -1,4 +1,3 @@
-using PrintingService.Abstractions;
 using PrintingService.Drivers;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -178,7 +178,7 @@ namespace PrintingService.Client.Pages.PrinterSettings
             // not listed here gets an empty indented div.
             switch (settings.PortSettings.PortType)
             {
-                case PrinterPortType.Com:
+                case PrinterPortType.COM:
                     // Each case uses its own sequence numbers so swapping port types is diffed as
                     // a different component rather than reusing the previous one.
                     builder.OpenComponent<ComPortSettings>(3);
@@ -186,25 +186,25 @@ namespace PrintingService.Client.Pages.PrinterSettings
                     builder.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<Drivers.ComPortSettings>(this, value => settings.PortSettings.ComPort = value));
                     builder.CloseComponent();
                     break;
-                case PrinterPortType.Lpt:
+                case PrinterPortType.LPT:
                     builder.OpenComponent<LtpPortSettings>(6);
                     builder.AddAttribute(7, "Value", settings.PortSettings.LptPort);
                     builder.AddAttribute(8, "ValueChanged", EventCallback.Factory.Create<Drivers.LptPortSettings>(this, value => settings.PortSettings.LptPort = value));
                     builder.CloseComponent();
                     break;
-                case PrinterPortType.Network:
+                case PrinterPortType.TCP_IP:
                     builder.OpenComponent<NetworkPortSettings>(9);
                     builder.AddAttribute(10, "Value", settings.PortSettings.NetworkPort);
                     builder.AddAttribute(11, "ValueChanged", EventCallback.Factory.Create<Drivers.NetworkPortSettings>(this, value => settings.PortSettings.NetworkPort = value));
                     builder.CloseComponent();
                     break;
-                case PrinterPortType.Usb:
+                case PrinterPortType.USB:
                     builder.OpenComponent<UsbPortSettings>(12);
                     builder.AddAttribute(13, "Value", settings.PortSettings.UsbPort);
                     builder.AddAttribute(14, "ValueChanged", EventCallback.Factory.Create<Drivers.UsbPortSettings>(this, value => settings.PortSettings.UsbPort = value));
                     builder.CloseComponent();
                     break;
-                case PrinterPortType.File:
+                case PrinterPortType.FILE:
                     builder.OpenComponent<FilePortSettings>(15);
                     builder.AddAttribute(16, "Value", settings.PortSettings.FilePort);
                     builder.AddAttribute(17, "ValueChanged", EventCallback.Factory.Create<Drivers.FilePortSettings>(this, value => settings.PortSettings.FilePort = value));
