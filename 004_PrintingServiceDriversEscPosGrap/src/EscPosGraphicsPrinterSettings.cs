@@ -175,12 +175,12 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
         // leaves that preset selected.
         if (value != PrintableCharsRegular)
         {
-          // Store the new value before switching: the Preset setter snapshots all three getters,
+          // Switch before storing the new value: the Preset setter snapshots all three getters,
           // and while the old preset is still active they return preset values, which would
-          // overwrite this field if it were written afterwards.
-          _CustomPrintableCharsRegular = value;
+          // overwrite this field if it were written first.
           // No-op if Preset is already Custom, so the other two custom fields keep their values.
           Preset = EscPosGraphicsPrinterWidthPreset.Custom;
+          _CustomPrintableCharsRegular = value;
         }
       }
     }
@@ -206,8 +206,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != PaperWidth)
         {
-          _CustomPaperWidth = value;
           Preset = EscPosGraphicsPrinterWidthPreset.Custom;
+          _CustomPaperWidth = value;
         }
       }
     }
@@ -233,8 +233,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != Dpi)
         {
-          _CustomDpi = value;
           Preset = EscPosGraphicsPrinterWidthPreset.Custom;
+          _CustomDpi = value;
         }
       }
     }
@@ -312,8 +312,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != PrintMethod)
         {
-          _CustomPrintMethod = value;
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomPrintMethod = value;
         }
       }
     }
@@ -335,10 +335,10 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != EscStartPrinting)
         {
-          // Written before switching to Custom; the CommandsPreset setter copies EscStartPrinting
+          // Written after switching to Custom; the CommandsPreset setter copies EscStartPrinting
           // from the still active preset and would otherwise overwrite this value.
-          _CustomEscStartPrinting = value;
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomEscStartPrinting = value;
         }
       }
     }
@@ -359,9 +359,9 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != EscBeforeChunk)
         {
-          // Same order rule as the other setters: the custom field first, then the preset switch.
-          _CustomEscBeforeChunk = value;
+          // Same order rule as the other setters: the preset switch first, then the custom field.
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomEscBeforeChunk = value;
         }
       }
     }
@@ -385,8 +385,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != EscAfterChunk)
         {
-          _CustomEscAfterChunk = value;
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomEscAfterChunk = value;
         }
       }
     }
@@ -412,8 +412,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
         // case change alone switches to Custom.
         if (value != EscCut)
         {
-          _CustomEscCut = value;
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomEscCut = value;
         }
       }
     }
@@ -434,8 +434,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != EscEndPrinting)
         {
-          _CustomEscEndPrinting = value;
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomEscEndPrinting = value;
         }
       }
     }
@@ -456,8 +456,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != EscDrawerKickOut)
         {
-          _CustomEscDrawerKickOut = value;
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomEscDrawerKickOut = value;
         }
       }
     }
@@ -483,8 +483,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != ChunkHeight)
         {
-          _CustomChunkHeight = value;
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomChunkHeight = value;
         }
       }
     }
@@ -506,8 +506,8 @@ namespace PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions
       {
         if (value != ChunkLines)
         {
-          _CustomChunkLines = value;
           CommandsPreset = EscPosGraphicsPrinterCommandsPreset.Custom;
+          _CustomChunkLines = value;
         }
       }
     }

@@ -87,10 +87,10 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // 48 while Preset_80_48 is active changes nothing and keeps the preset.
                 if (value != PrintableCharsRegular)
                 {
-                    _CustomPrintableCharsRegular = value;
                     // Any real change moves the width preset to Custom, because a fixed preset
                     // would keep returning its constant and hide the new count.
                     WidthPreset = EscPosPrinterWidthPreset.Custom;
+                    _CustomPrintableCharsRegular = value;
                 }
             }
         }
@@ -123,8 +123,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // Equal to the effective value means no change and no switch to Custom.
                 if (value != PrintableCharsCondensed)
                 {
-                    _CustomPrintableCharsCondensed = value;
                     WidthPreset = EscPosPrinterWidthPreset.Custom;
+                    _CustomPrintableCharsCondensed = value;
                 }
             }
         }
@@ -158,8 +158,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // forces Custom.
                 if (value != PaperWidth)
                 {
-                    _CustomPaperWidth = value;
                     WidthPreset = EscPosPrinterWidthPreset.Custom;
+                    _CustomPaperWidth = value;
                 }
             }
         }
@@ -194,6 +194,7 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                     // These getters still see the old preset when switching to Custom, so the
                     // commands in effect just before the switch are copied into the custom fields.
                     _CustomEscStartPrinting = EscStartPrinting;
+                    _CustomEscPrintLogo = EscPrintLogo;
                     _CustomEscEndPrinting = EscEndPrinting;
                     _CustomEscSelectCondensedMode = EscSelectCondensedMode;
                     _CustomEscSelectRegularMode = EscSelectRegularMode;
@@ -244,10 +245,10 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // Standard command does not leave the preset.
                 if (value != EscStartPrinting)
                 {
-                    _CustomEscStartPrinting = value;
                     // The command preset is changed as a whole. Editing one command moves every
                     // command getter off the Standard constants onto their custom fields.
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscStartPrinting = value;
                 }
             }
         }
@@ -277,8 +278,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // switches the command preset to Custom.
                 if (value != EscPrintLogo)
                 {
-                    _CustomEscPrintLogo = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscPrintLogo = value;
                 }
             }
         }
@@ -309,8 +310,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // preset switches to Custom.
                 if (value != EscCutEnabled)
                 {
-                    _CustomEscCutEnabled = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscCutEnabled = value;
                 }
             }
         }
@@ -339,8 +340,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != EscCut)
                 {
-                    _CustomEscCut = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscCut = value;
                 }
             }
         }
@@ -369,8 +370,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != EscBuzzerEnabled)
                 {
-                    _CustomEscBuzzerEnabled = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscBuzzerEnabled = value;
                 }
             }
         }
@@ -398,8 +399,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != EscBuzzer)
                 {
-                    _CustomEscBuzzer = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscBuzzer = value;
                 }
             }
         }
@@ -433,8 +434,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != EscSelectCondensedMode)
                 {
-                    _CustomEscSelectCondensedMode = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscSelectCondensedMode = value;
                 }
             }
         }
@@ -467,8 +468,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != EscSelectRegularMode)
                 {
-                    _CustomEscSelectRegularMode = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscSelectRegularMode = value;
                 }
             }
         }
@@ -499,8 +500,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // moves the whole command preset to Custom.
                 if (value != EscLineFeed)
                 {
-                    _CustomEscLineFeed = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscLineFeed = value;
                 }
             }
         }
@@ -528,8 +529,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != EscEndPrinting)
                 {
-                    _CustomEscEndPrinting = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscEndPrinting = value;
                 }
             }
         }
@@ -558,8 +559,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != EscDrawerKickOutEnabled)
                 {
-                    _CustomEscDrawerKickOutEnabled = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscDrawerKickOutEnabled = value;
                 }
             }
         }
@@ -587,8 +588,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != EscDrawerKickOut)
                 {
-                    _CustomEscDrawerKickOut = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscDrawerKickOut = value;
                 }
             }
         }
@@ -625,8 +626,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // moves every command to Custom.
                 if (value != EscQrCode)
                 {
-                    _CustomEscQrCode = value;
                     CommandsPreset = EscPosPrinterCommandsPreset.Custom;
+                    _CustomEscQrCode = value;
                 }
             }
         }
@@ -675,6 +676,7 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                     // While switching to Custom, these getters still see the old preset, so its
                     // code page numbers become the custom values.
                     _Custom_CpBoxDrawing_Regular = CpBoxDrawing_Regular;
+                    _Custom_CpBoxDrawing_Condensed = CpBoxDrawing_Condensed;
                     _Custom_Cp852_Regular = Cp852_Regular;
                     _Custom_Cp855_Regular = Cp855_Regular;
                     _Custom_Cp1250_Regular = Cp1250_Regular;
@@ -723,8 +725,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // moves all code pages to Custom.
                 if (value != CpBoxDrawing_Regular)
                 {
-                    _Custom_CpBoxDrawing_Regular = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_CpBoxDrawing_Regular = value;
                 }
             }
         }
@@ -755,8 +757,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // A different number switches the code page preset to Custom.
                 if (value != CpBoxDrawing_Condensed)
                 {
-                    _Custom_CpBoxDrawing_Condensed = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_CpBoxDrawing_Condensed = value;
                 }
             }
         }
@@ -786,8 +788,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != Cp852_Regular)
                 {
-                    _Custom_Cp852_Regular = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_Cp852_Regular = value;
                 }
             }
         }
@@ -818,8 +820,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != Cp855_Regular)
                 {
-                    _Custom_Cp855_Regular = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_Cp855_Regular = value;
                 }
             }
         }
@@ -849,8 +851,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != Cp1250_Regular)
                 {
-                    _Custom_Cp1250_Regular = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_Cp1250_Regular = value;
                 }
             }
         }
@@ -880,8 +882,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != Cp1251_Regular)
                 {
-                    _Custom_Cp1251_Regular = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_Cp1251_Regular = value;
                 }
             }
         }
@@ -912,8 +914,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != Cp852_Condensed)
                 {
-                    _Custom_Cp852_Condensed = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_Cp852_Condensed = value;
                 }
             }
         }
@@ -944,8 +946,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != Cp855_Condensed)
                 {
-                    _Custom_Cp855_Condensed = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_Cp855_Condensed = value;
                 }
             }
         }
@@ -975,8 +977,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
             {
                 if (value != Cp1250_Condensed)
                 {
-                    _Custom_Cp1250_Condensed = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_Cp1250_Condensed = value;
                 }
             }
         }
@@ -1008,8 +1010,8 @@ namespace PrintingService.Drivers.EscPosPrinter.Abstractions
                 // preset becomes Custom.
                 if (value != Cp1251_Condensed)
                 {
-                    _Custom_Cp1251_Condensed = value;
                     CodePagesPreset = EscPosPrinterCodePagesPreset.Custom;
+                    _Custom_Cp1251_Condensed = value;
                 }
             }
         }
