@@ -219,7 +219,7 @@ internal class EscPosGraphicsPrinterDriver : PrinterDriver
     /// </summary>
     private void Control(List<byte> output, string? hex)
     {
-        if (!Lab && !string.IsNullOrEmpty(hex))
-            output.AddRange(Convert.FromHexString(hex.Replace(" ", "")));
+        if (!Lab)
+            output.AddRange(EscPosPrinterDriver.Hex(hex));
     }
 }
