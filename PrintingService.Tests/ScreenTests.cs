@@ -81,6 +81,8 @@ public class ScreenTests : TestContext
     [Fact]
     public void AddPrinterSavesAMarvinPrinterWithItsPortSettings()
     {
+        File.WriteAllText(Path.Combine(server.UsbFolder, "lp0"), "");
+        File.WriteAllText(Path.Combine(server.UsbFolder, "lp1"), "");
         var page = Render<AddPrinter>();
         Set<PSInputText, string>(page, "Name", "Bar");
         Set<PSInputText, string>(page, "Description", "Drinks");
@@ -95,6 +97,10 @@ public class ScreenTests : TestContext
             Set<PSInputSelect<PrinterPortType>, PrinterPortType>(page, "Port Type", portType);
             Assert.Single(page.FindComponents<ComponentBase>(), x => x.Instance.GetType() == editor);
         }
+        Set<PSInputSelect<PrinterPortType>, PrinterPortType>(page, "Port Type", PrinterPortType.USB);
+        page.InvokeAsync(() => page.FindComponents<MudSelect<string>>().Last().Instance.OpenMenu()).Wait();
+        page.WaitForAssertion(() => Assert.Equal(["lp0", "lp1"], page.FindAll(".mud-list-item").Select(x => x.TextContent.Trim()).Where(x => x.StartsWith("lp"))), Wait);
+        Set<PSInputSelect<PrinterPortType>, PrinterPortType>(page, "Port Type", PrinterPortType.FILE);
         Set<PSInputText, string>(page, "File path", "/tmp/bar.bin");
         page.FindAll("button").First(x => x.TextContent.Contains("Save")).Click();
         WaitForNavigationHome();

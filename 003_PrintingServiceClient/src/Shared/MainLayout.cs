@@ -23,7 +23,7 @@ public class MainLayout : LayoutComponentBase
             layout.OpenComponent<PSAppBar>(6);
             layout.CloseComponent();
             layout.OpenComponent<MudMainContent>(7);
-            layout.AddAttribute(8, "Class", "pa-4");
+            layout.AddAttribute(8, "Class", "px-4");
             layout.AddAttribute(9, "ChildContent", Body);
             layout.CloseComponent();
         }));
