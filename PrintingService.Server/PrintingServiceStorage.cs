@@ -124,7 +124,7 @@ public class PrintingServiceStorage : IPrintingServiceStorage
 
     public IEnumerable<PrinterCommand> GetPrinterCommands(int printerId, PrinterCommandStatus? status = null, DateTime? fromDate = null, DateTime? toDate = null) =>
         commands.Find(x => x.PrinterId == printerId).Where(x =>
-            (status == null || x.Status == status) && (fromDate == null || x.Queued >= fromDate) && (toDate == null || x.Queued <= toDate)).ToList();
+            (status == null || x.Status == status) && (fromDate == null || x.Queued >= fromDate) && (toDate == null || x.Queued <= toDate)).OrderBy(x => x.Id).ToList();
 
     public void DeleteAllPrinterCommands(int printerId, PrinterCommandStatus status) =>
         commands.DeleteMany(x => x.PrinterId == printerId && x.Status == status);
