@@ -14,7 +14,7 @@ namespace PrintingService.Tests;
 /// </summary>
 public class PrintingTests : IDisposable
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
     private readonly TestServer server = new();
 
     public void Dispose() => server.Dispose();

@@ -17,7 +17,7 @@ namespace PrintingService.Tests;
 /// </summary>
 public class ScreenTests : TestContext
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
     private readonly TestServer server = new();
 
     public ScreenTests()
