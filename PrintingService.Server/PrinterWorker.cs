@@ -89,18 +89,18 @@ internal class PrinterWorker
             storage.DeletePrinterCommandQueue(printerId, command.Id.Value);
             status.State = TextDocumentState.PrintingFinished;
             storage.UpdateTextDocumentStatus(status);
-            (Status, StatusDetails) = (PrinterStatus.Online, "");
+            (StatusDetails, Status) = ("", PrinterStatus.Online);
             return true;
         }
         catch (Exception e)
         {
             logger.LogError(e, "Printing command {CommandId} on printer {PrinterName} failed", command.Id, printer.Name);
-            (Status, StatusDetails) = (offline ? PrinterStatus.Offline : PrinterStatus.OnlineError, e.Message);
             command.Status = PrinterCommandStatus.Queued;
             command.Error = e.HResult;
             command.ErrorDescription = e.Message;
             command.ErrorDetails = e.ToString();
             storage.UpdatePrinterCommand(command);
+            (StatusDetails, Status) = (e.Message, offline ? PrinterStatus.Offline : PrinterStatus.OnlineError);
             return false;
         }
     }

@@ -59,8 +59,12 @@ public class ScreenTests : TestContext
         page.InvokeAsync(() => changed.InvokeAsync(value)).Wait();
     }
 
-    private static void Click(IRenderedComponent<MainLayout> page, string icon) =>
-        page.FindComponents<MudIconButton>().First(x => x.Instance.Icon == icon).Find("button").Click();
+    private static void Click(IRenderedComponent<MainLayout> page, string icon)
+    {
+        IRenderedComponent<MudIconButton> Button() => page.FindComponents<MudIconButton>().First(x => x.Instance.Icon == icon);
+        page.WaitForAssertion(() => Assert.False(Button().Instance.Disabled), Wait);
+        Button().Find("button").Click();
+    }
 
     private void WaitForNavigationHome() =>
         Assert.True(SpinWait.SpinUntil(() => Services.GetRequiredService<FakeNavigationManager>().History.Any(), Wait));
