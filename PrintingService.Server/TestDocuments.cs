@@ -12,8 +12,6 @@ namespace PrintingService;
 /// </summary>
 internal static class TestDocuments
 {
-    private static readonly int[] CodePages = { 852, 855, 1250, 1251 };
-
     private static readonly (string Language, string Sentence)[] Samples =
     {
         ("Czech:", "Příliš žluťoučký kůň úpěl ďábelské ódy."),
@@ -31,12 +29,13 @@ internal static class TestDocuments
     public static TextDocument Create(Abstractions.TestDocumentKind kind, Printer printer)
     {
         // Marvin prints condensed text in its regular width.
-        var (width, condensedWidth, port) = printer.Settings switch
+        var (width, condensedWidth) = printer.Settings switch
         {
-            EscPosPrinterSettings escPos => (escPos.PrintableCharsRegular, escPos.PrintableCharsCondensed, escPos.PortSettings),
-            EscPosGraphicsPrinterSettings graphics => (graphics.PrintableCharsRegular, graphics.PrintableCharsRegular, graphics.PortSettings),
+            EscPosPrinterSettings escPos => (escPos.PrintableCharsRegular, escPos.PrintableCharsCondensed),
+            EscPosGraphicsPrinterSettings graphics => (graphics.PrintableCharsRegular, graphics.PrintableCharsRegular),
             _ => throw new PrintingServiceException(PrintingServiceErrorCode.InvalidPrinterParameters)
         };
+        var port = PrintingServiceApi.GetPortSettings(printer.Settings)!;
         var builder = new TextDocumentBuilder("PrintingService", "Test document " + kind);
         var total = Items.Sum(item => item.Price);
         switch (kind)
@@ -50,8 +49,7 @@ internal static class TestDocuments
                 builder.Cut();
                 break;
             case Abstractions.TestDocumentKind.CpTable:
-                Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-                foreach (var codePage in CodePages)
+                foreach (var codePage in EscPosPrinterDriver.CodePages)
                 {
                     builder.Line("Code page {0}", new[] { codePage.ToString() });
                     var upperHalf = Enumerable.Range(128, 128).Select(b => (byte)b).ToArray();
@@ -65,8 +63,7 @@ internal static class TestDocuments
                 foreach (var (language, sentence) in Samples)
                 {
                     builder.Line("{0}", new[] { language });
-                    foreach (var line in Wrap(sentence, width))
-                        builder.Line("{0}", new[] { line });
+                    builder.Line("{0}", new[] { sentence });
                 }
                 break;
             case Abstractions.TestDocumentKind.TestReceipt:
@@ -107,23 +104,4 @@ internal static class TestDocuments
         PrinterPortType.BLUETOOTH => port.BluetoothPort.DeviceHardwareAddress,
         _ => null
     } ?? "";
-
-    /// <summary>
-    /// Splits text at spaces into lines of at most width characters; a longer word stays whole.
-    /// </summary>
-    private static IEnumerable<string> Wrap(string text, int width)
-    {
-        var line = "";
-        foreach (var word in text.Split(' '))
-        {
-            if (line.Length > 0 && line.Length + 1 + word.Length > width)
-            {
-                yield return line;
-                line = word;
-            }
-            else
-                line = line.Length > 0 ? line + " " + word : word;
-        }
-        yield return line;
-    }
 }

@@ -74,7 +74,8 @@ public class ApiTests : IDisposable
         await server.Send(HttpMethod.Post, "api/printers/Kitchen/stop");
         var response = await server.Send(HttpMethod.Post, "api/print", new PrintDocument { PrinterName = "Kitchen", Document = new() });
         Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
-        Assert.Equal((PrintingServiceErrorCode.PrinterStopped, "Specified printer is stopped"), ((await Error(response)).Code, (await Error(response)).Message));
+        error = await Error(response);
+        Assert.Equal((PrintingServiceErrorCode.PrinterStopped, "Specified printer is stopped"), (error.Code, error.Message));
     }
 
     [Fact]
@@ -126,14 +127,10 @@ public class ApiTests : IDisposable
         marvinSettings.PortSettings.NetworkPort.Host = "printer.local";
         await server.Send(HttpMethod.Post, "api/printers", new Printer { Name = "Bar", PrinterType = "Marvin", Settings = marvinSettings, Default = true });
         await server.Send(HttpMethod.Put, "api/settings", new Settings { Port = 7999, LogLevel = LogLevel.Info, LogPath = "x.log" });
-        await server.Send(HttpMethod.Post, "api/printers/Bar/stop");
         server.Service.StopPrinter("Bar");
-        server.Service.StartPrinter("Bar");
-        server.Service.StopPrinter("Bar");
-        var storage = server.Factory.Services.GetService(typeof(IPrintingServiceStorage)) as IPrintingServiceStorage;
         var command = new PrinterCommand { PrinterId = server.Service.GetPrinterByName("Bar").Id, Description = "Receipt 7", Queued = DateTime.Now, Object = "{}" };
-        storage!.AddPrinterCommand(command);
-        storage.AddPrinterCommandQueue(command.PrinterId, command.Id!.Value);
+        server.Storage.AddPrinterCommand(command);
+        server.Storage.AddPrinterCommandQueue(command.PrinterId, command.Id!.Value);
 
         server.Restart();
         server.Service.StopPrinter("Bar");

@@ -1,7 +1,6 @@
 using PrintingService.Documents;
 using PrintingService.Drivers;
 using PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions;
-using Xunit;
 
 namespace PrintingService.Tests;
 

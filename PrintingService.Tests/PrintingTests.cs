@@ -73,9 +73,9 @@ public class PrintingTests : IDisposable
             Hex("1B7412"), cp852.GetBytes(new string('=', 48)), Hex("1B4D01"), cp852.GetBytes("Pivo          40"),
             Hex("1b6101 1d286b0300314132"), Hex("1d286B1600315030"), "https://example.org"u8.ToArray(), Hex("1D564100"), Hex("1B43040501 1B40"));
 
-        var command = Assert.Single(server.Factory.Services.GetService(typeof(IPrintingServiceStorage)) is IPrintingServiceStorage storage ? storage.GetPrinterCommands(1, PrinterCommandStatus.Executed) : []);
+        var command = Assert.Single(server.Storage.GetPrinterCommands(1, PrinterCommandStatus.Executed));
         Assert.True(command.Started <= command.Finished);
-        var status = ((IPrintingServiceStorage)server.Factory.Services.GetService(typeof(IPrintingServiceStorage))!).GetTextDocumentStatus(command.Id!.Value);
+        var status = server.Storage.GetTextDocumentStatus(command.Id!.Value);
         Assert.Equal((TextDocumentState.PrintingFinished, 4, 7), (status.State, status.LinesPrinted, status.OperationsExecuted));
         Assert.Empty(server.Service.GetPrinterCommandQueue("Kitchen"));
     }
@@ -120,7 +120,7 @@ public class PrintingTests : IDisposable
         Assert.Equal(PrinterStatus.Online, server.Service.GetPrinterStatus("Silent").Status);
 
         var broken1 = Assert.Single(server.Service.GetPrinterCommandQueue("Broken"));
-        var stored = ((IPrintingServiceStorage)server.Factory.Services.GetService(typeof(IPrintingServiceStorage))!).GetPrinterCommand(broken1.PrinterCommandId);
+        var stored = server.Storage.GetPrinterCommand(broken1.PrinterCommandId);
         Assert.True(stored.ErrorDescription!.Length > 0 && stored.Error != 0);
 
         var queue = await server.Get<PrinterDocumentsQueueResponse>("api/printers/Offline/queue");

@@ -203,7 +203,6 @@ public class ScreenTests : TestContext
         page.WaitForAssertion(() => Assert.Equal(2, page.FindComponent<Status>().FindAll("tbody tr").Count), Wait);
         page.FindAll("button").First(x => x.TextContent.Contains("Cancel All")).Click();
         page.WaitForAssertion(() => Assert.Empty(server.Service.GetPrinterCommandQueue("Kitchen")), Wait);
-        Assert.All(server.Service.GetPrinterCommandQueue("Kitchen"), _ => Assert.Fail());
     }
 
     [Fact]

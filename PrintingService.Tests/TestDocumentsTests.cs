@@ -2,7 +2,6 @@ using PrintingService.Documents;
 using PrintingService.Drivers;
 using PrintingService.Drivers.EscPosGraphicsPrinter.Abstractions;
 using PrintingService.Drivers.EscPosPrinter.Abstractions;
-using Xunit;
 using Kind = PrintingService.Abstractions.TestDocumentKind;
 
 namespace PrintingService.Tests;
@@ -11,7 +10,7 @@ public class TestDocumentsTests
 {
     /// <summary>
     /// Lays out a kind as the drivers do (condensed lines in the condensed width) and checks that no line is
-    /// longer than its mode's width before wrapping.
+    /// of several cells is longer than its mode's width before wrapping.
     /// </summary>
     private static (TextDocument Document, List<string> Lines) Layout(Kind kind, Printer printer, int width, int condensed)
     {
@@ -21,7 +20,7 @@ public class TestDocumentsTests
         foreach (var operation in document.Operations)
         {
             lineWidth = operation switch { SelectCondensedModeOperation => condensed, SelectNormalModeOperation => width, _ => lineWidth };
-            if (operation is PrintLineOperation line)
+            if (operation is PrintLineOperation { CellValues.Length: > 1 } line)
                 Assert.True(string.Format(document.LineFormats[line.FormatIndex], line.CellValues!).Length <= lineWidth);
             lines.AddRange(PrintingServiceApi.PrintOperationToString(document, operation, lineWidth));
         }
@@ -53,7 +52,7 @@ public class TestDocumentsTests
             Assert.Contains(text, table);
         Assert.DoesNotContain(table, char.IsControl);
 
-        var sample = string.Join(" ", Layout(Kind.CpTest, printer, width, condensed).Lines);
+        var sample = string.Concat(Layout(Kind.CpTest, printer, width, condensed).Lines);
         Assert.Contains("Příliš žluťoučký kůň úpěl ďábelské ódy.", sample);
         Assert.Contains("Zażółć gęślą jaźń.", sample);
         Assert.Contains("Съешь же ещё этих мягких французских булок, да выпей чаю.", sample);

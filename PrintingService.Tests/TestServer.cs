@@ -42,6 +42,8 @@ public sealed class TestServer : IDisposable
 
     public IPrintingService Service => Factory.Services.GetRequiredService<IPrintingService>();
 
+    public IPrintingServiceStorage Storage => Factory.Services.GetRequiredService<IPrintingServiceStorage>();
+
     /// <summary>
     /// The screens' services as the program registers them, calling this server.
     /// </summary>

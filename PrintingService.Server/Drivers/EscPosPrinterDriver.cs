@@ -11,7 +11,7 @@ internal class EscPosPrinterDriver : PrinterDriver
     /// <summary>
     /// Tried in this order for each text line; the first that holds all its characters encodes it.
     /// </summary>
-    private static readonly int[] CodePages = { 852, 855, 1250, 1251 };
+    internal static readonly int[] CodePages = { 852, 855, 1250, 1251 };
 
     private readonly EscPosPrinterSettings settings;
 
