@@ -100,6 +100,8 @@ public class ScreenTests : TestContext
         {
             Set<PSInputSelect<PrinterPortType>, PrinterPortType>(page, "Port Type", portType);
             Assert.Single(page.FindComponents<ComponentBase>(), x => x.Instance.GetType() == editor);
+            if (portType == PrinterPortType.COM)
+                Set<PSInputCheckbox, bool>(page, "Check parity", true);
         }
         Set<PSInputSelect<PrinterPortType>, PrinterPortType>(page, "Port Type", PrinterPortType.USB);
         page.InvokeAsync(() => page.FindComponents<MudSelect<string>>().Last().Instance.OpenMenu()).Wait();
@@ -111,7 +113,8 @@ public class ScreenTests : TestContext
 
         var printer = server.Service.GetPrinterByName("Bar");
         var settings = Assert.IsType<EscPosGraphicsPrinterSettings>(printer.Settings);
-        Assert.Equal(("Drinks", 32, 48, "/tmp/bar.bin"), (printer.Description, settings.PrintableCharsRegular, settings.ChunkHeight, settings.PortSettings.FilePort.FilePath));
+        Assert.Equal(("Drinks", 32, 48, "/tmp/bar.bin", true, false), (printer.Description, settings.PrintableCharsRegular, settings.ChunkHeight, settings.PortSettings.FilePort.FilePath,
+            settings.PortSettings.ComPort.CheckParity, printer.DisableOutput));
     }
 
     [Fact]

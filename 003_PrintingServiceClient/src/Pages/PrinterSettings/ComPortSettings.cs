@@ -65,7 +65,7 @@ namespace PrintingService.Client.Pages.PrinterSettings
             AddEnumSelect(builder, 44, "Parity", Value.Parity, value => Value.Parity = value, () => Value.Parity);
 
             builder.OpenComponent<PSInputCheckbox>(55);
-            builder.AddAttribute(56, "Label", "Disable output");
+            builder.AddAttribute(56, "Label", "Check parity");
             builder.AddAttribute(57, "Value", Value.CheckParity);
             builder.AddAttribute(58, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => Value.CheckParity = value));
             builder.AddAttribute(59, "ValueExpression", (Expression<Func<bool>>)(() => Value.CheckParity));
