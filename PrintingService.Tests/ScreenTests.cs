@@ -167,6 +167,26 @@ public class ScreenTests : TestContext
     }
 
     [Fact]
+    public void IndexAlertsAndReenablesItsButtonsWhenTheServiceFails()
+    {
+        AddFilePrinter("USB printer lp0");
+        File.WriteAllText(Path.Combine(server.UsbFolder, "lp0"), "");
+        var page = Render<Client.Pages.Index>();
+        page.WaitForAssertion(() => Assert.Contains("USB printer lp0", page.Markup), Wait);
+        page.FindAll("button").First(x => x.TextContent.Contains("Auto add printers")).Click();
+        page.WaitForAssertion(() => Assert.Contains("already exists", (string)JSInterop.Invocations["alert"].Single().Arguments[0]!), Wait);
+
+        server.Service.DeletePrinter("USB printer lp0");
+        foreach (var icon in new[] { Icons.Material.Filled.CheckBoxOutlineBlank, Icons.Material.Filled.Delete })
+        {
+            var alerts = JSInterop.Invocations["alert"].Count;
+            Click(page, icon);
+            page.WaitForAssertion(() => Assert.False(page.FindComponents<MudIconButton>().First(x => x.Instance.Icon == icon).Instance.Disabled), Wait);
+            Assert.Equal(alerts + 1, JSInterop.Invocations["alert"].Count);
+        }
+    }
+
+    [Fact]
     public void IndexPrintsTheThreeTestDocuments()
     {
         AddFilePrinter("Kitchen");

@@ -135,7 +135,7 @@ public class Index : ComponentBase
                 cell.AddAttribute(81, "Variant", Variant.Outlined);
                 cell.AddAttribute(82, "Size", Size.Small);
                 cell.AddAttribute(83, "Icon", Icons.Material.Filled.Edit);
-                cell.AddAttribute(84, "Href", "printing/edit/" + context.Name);
+                cell.AddAttribute(84, "Href", "printing/edit/" + Uri.EscapeDataString(context.Name));
                 cell.CloseComponent();
 
                 cell.OpenComponent<MudIconButton>(86);
@@ -273,18 +273,28 @@ public class Index : ComponentBase
             await JSRuntime.InvokeVoidAsync("alert", "Exception!" + Environment.NewLine + exc.Message);
             this.isDeleting = false;
             this.loading = false;
+            StateHasChanged();
         }
     }
 
     /// <summary>
-    /// This handler has no try/catch, so a failing auto-add or reload surfaces as an unhandled
-    /// error. It also leaves loading set if Reload fails.
+    /// async void, so a failing auto-add or reload is caught here. The catch resets loading, which
+    /// Reload leaves set when it fails, and re-renders.
     /// </summary>
     private async void AutoAdd()
     {
-        await this.PrintingManagementService.AutoAddPrinters();
+        try
+        {
+            await this.PrintingManagementService.AutoAddPrinters();
 
-        await Reload();
+            await Reload();
+        }
+        catch (Exception exc)
+        {
+            await JSRuntime.InvokeVoidAsync("alert", "Exception!" + Environment.NewLine + exc.Message);
+            this.loading = false;
+            StateHasChanged();
+        }
     }
 
     /// <summary>
@@ -308,6 +318,7 @@ public class Index : ComponentBase
             await JSRuntime.InvokeVoidAsync("alert", "Exception!" + Environment.NewLine + exc.Message);
             this.isSetting = false;
             this.loading = false;
+            StateHasChanged();
         }
     }
 
