@@ -207,13 +207,16 @@ public class ScreenTests : TestContext
     [Fact]
     public void StatusShowsTheQueueAndCancelsOneAndAll()
     {
-        var settings = new EscPosPrinterSettings();
-        settings.PortSettings.PortType = PrinterPortType.FILE;
-        settings.PortSettings.FilePort.FilePath = server.FilePath("missing/k.bin");
-        server.Service.AddPrinter(new Printer { Name = "Kitchen", PrinterType = "EscPos", Settings = settings });
-        foreach (var receipt in new[] { "Receipt 1", "Receipt 2", "Receipt 3" })
-            server.Service.QueueTextDocument("Kitchen", new Documents.TextDocument("Anna", receipt));
-        Assert.True(SpinWait.SpinUntil(() => server.Service.GetPrinterStatus("Kitchen").Status == PrinterStatus.Offline, Wait));
+        foreach (var (name, receipts) in new[] { ("Kitchen", new[] { "Receipt 1", "Receipt 2", "Receipt 3" }), ("Bar", new[] { "Receipt B" }) })
+        {
+            var settings = new EscPosPrinterSettings();
+            settings.PortSettings.PortType = PrinterPortType.FILE;
+            settings.PortSettings.FilePort.FilePath = server.FilePath("missing/k.bin");
+            server.Service.AddPrinter(new Printer { Name = name, PrinterType = "EscPos", Settings = settings });
+            foreach (var receipt in receipts)
+                server.Service.QueueTextDocument(name, new Documents.TextDocument("Anna", receipt));
+            Assert.True(SpinWait.SpinUntil(() => server.Service.GetPrinterStatus(name).Status == PrinterStatus.Offline, Wait));
+        }
 
         var page = Render<Client.Pages.Index>();
         page.WaitForAssertion(() => Assert.Contains("Kitchen", page.Markup), Wait);
@@ -226,6 +229,16 @@ public class ScreenTests : TestContext
         page.WaitForAssertion(() => Assert.Equal(2, page.FindComponent<Status>().FindAll("tbody tr").Count), Wait);
         page.FindAll("button").First(x => x.TextContent.Contains("Cancel All")).Click();
         page.WaitForAssertion(() => Assert.Empty(server.Service.GetPrinterCommandQueue("Kitchen")), Wait);
+
+        // The same status row shown for another printer reloads its queue.
+        var status = page.FindComponent<Status>();
+        status.WaitForAssertion(() => Assert.Empty(status.FindComponents<MudProgressCircular>()), Wait);
+        status.SetParametersAndRender(x => x.Add(p => p.PrinterName, "Bar"));
+        status.WaitForAssertion(() => Assert.Contains("Receipt B", status.Markup), Wait);
+        server.Service.DeletePrinter("Bar");
+        status.FindAll("button").First(x => x.TextContent.Contains("Cancel All")).Click();
+        status.WaitForAssertion(() => Assert.Empty(status.FindComponents<MudProgressCircular>()), Wait);
+        Assert.Single(JSInterop.Invocations["alert"]);
     }
 
     [Fact]

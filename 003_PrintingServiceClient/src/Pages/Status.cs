@@ -160,17 +160,17 @@ namespace PrintingService.Client.Pages
                         content.AddAttribute(62, "RowTemplate", (RenderFragment<PrinterCommandQueueItem>)(context => row =>
                         {
                             row.OpenComponent<MudTd>(63);
-                            row.AddAttribute(64, "DataLabel", "Nr");
+                            row.AddAttribute(64, "DataLabel", "Description");
                             row.AddAttribute(65, "ChildContent", (RenderFragment)(cell => cell.AddContent(66, context.Description)));
                             row.CloseComponent();
 
                             row.OpenComponent<MudTd>(68);
-                            row.AddAttribute(69, "DataLabel", "Sign");
+                            row.AddAttribute(69, "DataLabel", "User");
                             row.AddAttribute(70, "ChildContent", (RenderFragment)(cell => cell.AddContent(71, context.User)));
                             row.CloseComponent();
 
                             row.OpenComponent<MudTd>(73);
-                            row.AddAttribute(74, "DataLabel", "Name");
+                            row.AddAttribute(74, "DataLabel", "Queued");
                             row.AddAttribute(75, "ChildContent", (RenderFragment)(cell => cell.AddContent(76, context.Queued.ToString("g"))));
                             row.CloseComponent();
 
@@ -206,7 +206,7 @@ namespace PrintingService.Client.Pages
             builder.CloseComponent();
         }
 
-        protected override async Task OnInitializedAsync() => await Reload();
+        protected override async Task OnParametersSetAsync() => await Reload();
 
         /// <summary>
         /// Does nothing until PrinterName is set, leaving the previous queue and status on screen.
@@ -255,11 +255,12 @@ namespace PrintingService.Client.Pages
             catch (Exception ex)
             {
                 // Any failure from the confirm, the cancel or the reload ends up here. Both flags
-                // are reset so the buttons become usable again, and the queue keeps its last
-                // loaded contents.
+                // are reset and a render is forced so the buttons become usable again, and the
+                // queue keeps its last loaded contents.
                 await JSRuntime.InvokeVoidAsync("alert", "Exception!" + Environment.NewLine + ex.Message);
                 isClearInProgress = false;
                 loading = false;
+                StateHasChanged();
             }
         }
 
