@@ -107,6 +107,8 @@ public class SettingsView : ComponentBase
     private async void OnValidSubmit()
     {
         loading = true;
+        // PSForm's event renders only PSForm, so this page renders by hand to pass SubmitInProgress.
+        StateHasChanged();
 
         try
         {
