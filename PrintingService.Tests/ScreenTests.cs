@@ -95,7 +95,7 @@ public class ScreenTests : TestContext
         Set<PSInputSelect<EscPosGraphicsPrinterWidthPreset>, EscPosGraphicsPrinterWidthPreset>(page, "Width preset", EscPosGraphicsPrinterWidthPreset.Preset_57_32);
         Set<PSInputSelect<EscPosGraphicsPrinterCommandsPreset>, EscPosGraphicsPrinterCommandsPreset>(page, "Commands preset", EscPosGraphicsPrinterCommandsPreset.Custom);
         Set<PSInputNumber<int>, int>(page, "Chunk height split (0 - unlimited)", 48);
-        foreach (var (portType, editor) in new[] { (PrinterPortType.COM, typeof(Client.Pages.PrinterSettings.ComPortSettings)), (PrinterPortType.LPT, typeof(Client.Pages.PrinterSettings.LtpPortSettings)),
+        foreach (var (portType, editor) in new[] { (PrinterPortType.COM, typeof(Client.Pages.PrinterSettings.ComPortSettings)), (PrinterPortType.LPT, typeof(Client.Pages.PrinterSettings.LptPortSettings)),
                      (PrinterPortType.TCP_IP, typeof(Client.Pages.PrinterSettings.NetworkPortSettings)), (PrinterPortType.USB, typeof(Client.Pages.PrinterSettings.UsbPortSettings)), (PrinterPortType.FILE, typeof(Client.Pages.PrinterSettings.FilePortSettings)) })
         {
             Set<PSInputSelect<PrinterPortType>, PrinterPortType>(page, "Port Type", portType);

@@ -187,7 +187,7 @@ namespace PrintingService.Client.Pages.PrinterSettings
                     builder.CloseComponent();
                     break;
                 case PrinterPortType.LPT:
-                    builder.OpenComponent<LtpPortSettings>(6);
+                    builder.OpenComponent<LptPortSettings>(6);
                     builder.AddAttribute(7, "Value", settings.PortSettings.LptPort);
                     builder.AddAttribute(8, "ValueChanged", EventCallback.Factory.Create<Drivers.LptPortSettings>(this, value => settings.PortSettings.LptPort = value));
                     builder.CloseComponent();

@@ -8,7 +8,7 @@ namespace PrintingService.Client.Pages.PrinterSettings
     /// <summary>
     /// Editor for a printer's parallel-port connection; edits the bound Value in place.
     /// </summary>
-    public class LtpPortSettings : ComponentBase
+    public class LptPortSettings : ComponentBase
     {
         [Parameter]
         public PrintingService.Drivers.LptPortSettings Value { get; set; } = null!;
