@@ -56,7 +56,7 @@ namespace PrintingService.Client.Pages
             // Keep each one constant and unique; don't renumber them at run time.
             builder.OpenComponent<PSForm>(0);
             builder.AddAttribute(1, "Title", "Add Printer");
-            builder.AddAttribute(2, "Model", (object)model);
+            builder.AddAttribute(2, "Model", model);
             // OnValidSubmit is async void, so the form cannot await it. The method sets and clears
             // the loading flag itself.
             builder.AddAttribute(3, "OnValidSubmit", new Action(OnValidSubmit));
@@ -126,7 +126,7 @@ namespace PrintingService.Client.Pages
                         cardBuilder.AddAttribute(44, "ChildContent", (RenderFragment)(headerBuilder =>
                         {
                             headerBuilder.OpenComponent<MudText>(45);
-                            headerBuilder.AddAttribute(46, "Typo", (object)Typo.h5);
+                            headerBuilder.AddAttribute(46, "Typo", Typo.h5);
                             headerBuilder.AddAttribute(47, "ChildContent", (RenderFragment)(textBuilder =>
                             {
                                 textBuilder.AddContent(48, model.PrinterType);
@@ -141,10 +141,10 @@ namespace PrintingService.Client.Pages
                         cardBuilder.AddAttribute(52, "ChildContent", (RenderFragment)(contentBuilder =>
                         {
                             contentBuilder.OpenComponent<DynamicComponent>(53);
-                            contentBuilder.AddAttribute(54, "Type", (object)printerSettingsType);
+                            contentBuilder.AddAttribute(54, "Type", printerSettingsType);
                             // A new dictionary is built on each render. It hands the editor
                             // whatever Settings instance the model holds at that moment.
-                            contentBuilder.AddAttribute(55, "Parameters", (object)(IDictionary<string, object>)new Dictionary<string, object>
+                            contentBuilder.AddAttribute(55, "Parameters", new Dictionary<string, object>
                             {
                                 { "PrinterSettings", model.Settings }
                             });

@@ -161,7 +161,7 @@ public class EditPrinter : ComponentBase
             contentBuilder.AddAttribute(1, "Type", printerSettingsType);
             // The key must match the parameter name declared by every settings view type.
             // DynamicComponent fails at render for an unknown parameter.
-            contentBuilder.AddAttribute(2, "Parameters", (IDictionary<string, object>)new Dictionary<string, object>
+            contentBuilder.AddAttribute(2, "Parameters", new Dictionary<string, object>
             {
                 { "PrinterSettings", model.Settings }
             });

@@ -17,7 +17,7 @@ public class PSInputNullableCheckbox : ComponentBase
     [Parameter] public string? Label { get; set; }
 
     [Parameter]
-    public virtual bool? Value { get; set; } = false!;
+    public virtual bool? Value { get; set; } = false;
 
     [Parameter]
     public EventCallback<bool?> ValueChanged { get; set; }

@@ -35,7 +35,7 @@ public class SettingsView : ComponentBase
         builder.AddAttribute(1, "Title", "Settings");
         // model stays null until loading finishes, which makes PSForm show its spinner. The
         // content lambdas below only run once model is set, so model! is safe there.
-        builder.AddAttribute(2, "Model", (object?)model);
+        builder.AddAttribute(2, "Model", model);
         // Wrapped as an Action, so PSForm cannot await it. Save therefore runs as async void and
         // reports its own errors.
         builder.AddAttribute(3, "OnValidSubmit", new Action(OnValidSubmit));
