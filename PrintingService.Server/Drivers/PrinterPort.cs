@@ -50,9 +50,9 @@ internal static class PrinterPort
     /// </summary>
     private static Stream OpenComPort(ComPortSettings com)
     {
-        var port = new SerialPort(com.Name!, com.BaudRate == 0 ? 9600 : (int)com.BaudRate,
+        var port = new SerialPort(com.Name!, com.BaudRate == 0 ? (int)ComPortSpeed.BAUD_RATE_9600 : (int)com.BaudRate,
             com.Parity switch { ComPortParity.ODD => Parity.Odd, ComPortParity.EVEN => Parity.Even, _ => Parity.None },
-            com.DataBits == 0 ? 8 : (int)com.DataBits)
+            com.DataBits == 0 ? (int)ComPortDataBits.DATA_BITS_8 : (int)com.DataBits)
         {
             Handshake = com.Handshake == ComPortHandshake.XonXoff ? Handshake.XOnXOff : Handshake.None,
             DtrEnable = com.Handshake == ComPortHandshake.DtrDsr
